@@ -177,7 +177,7 @@ using Mirror;
             Portal p = interactable.GetComponent<Portal>();
             if(p!=null) 
             {
-                teleportToPortal(p);
+                p.Interact(gameObject);
                 return;
             }
             
