@@ -27,7 +27,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
     }
 
     public struct RaycastHit
@@ -69,8 +68,8 @@ namespace UnityEngine
                     if (rb == null) pushOut(ra, a, b);
                     else if (ra == null) pushOut(rb, b, a);
                     string message = was ? "OnCollisionStay" : "OnCollisionEnter";
-                    Engine.Send(a.gameObject, message, new Collision { gameObject = b.gameObject, collider = b });
-                    Engine.Send(b.gameObject, message, new Collision { gameObject = a.gameObject, collider = a });
+                    Engine.Send(a.gameObject, message, new Collision { gameObject = b.gameObject });
+                    Engine.Send(b.gameObject, message, new Collision { gameObject = a.gameObject });
                 }
             touching = now;
         }

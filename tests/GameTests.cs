@@ -187,10 +187,10 @@ public class GameTests
         run(2);
         Switch keyed = find<Switch>("KeyedSwitch");
         Assert.True(keyed.isActive());
-        Assert.Null(key.holder);
         near(new Vector3(1.5f, 3.5f, 8), key.transform.position);
         press();
         Assert.True(keyed.isActive());
+        Assert.Null(key.holder);
     }
 
     [Fact]
