@@ -27,7 +27,8 @@ namespace Mirror
 
     public class NetworkIdentity : Component
     {
-        public NetworkConnection connectionToServer;
+        public NetworkConnection connectionToClient; // on the server: the connection of the client that owns it
+        public NetworkConnection connectionToServer; // on the client: its one connection, whose id is always 0
         public bool isLocalPlayer;
     }
 
@@ -35,6 +36,8 @@ namespace Mirror
     {
         public bool isServer => true;
         public bool isLocalPlayer => GetComponent<NetworkIdentity>()?.isLocalPlayer == true;
+        public NetworkConnection connectionToClient => GetComponent<NetworkIdentity>().connectionToClient;
+        public virtual void OnStartServer() { }
         public virtual void OnStartClient() { }
         public virtual void OnStartLocalPlayer() { }
     }
@@ -51,10 +54,12 @@ namespace Mirror
         {
             Engine.start(obj);
             NetworkBehaviour[] behaviours = obj.components.OfType<NetworkBehaviour>().ToArray();
+            NetworkIdentity identity = obj.GetComponent<NetworkIdentity>();
+            identity.connectionToClient = connection;
+            foreach (NetworkBehaviour b in behaviours) b.OnStartServer();
             foreach (NetworkBehaviour b in behaviours) b.OnStartClient();
             if (connection == null) return;
-            NetworkIdentity identity = obj.GetComponent<NetworkIdentity>();
-            identity.connectionToServer = connection;
+            identity.connectionToServer = new NetworkConnection(0);
             identity.isLocalPlayer = true;
             foreach (NetworkBehaviour b in behaviours) b.OnStartLocalPlayer();
         }

@@ -83,6 +83,13 @@ public class GameTests
         Assert.Equal(new Vector3(0, 1, 0), player.currentRespawnPoint);
         Assert.Equal("", find<Text>("ReticuleText").text);
         Assert.Equal(165, find<SpriteRenderer>("Reticule").color.r);
+        // the second player, on connection 1
+        GameObject other = new GameObject("Player");
+        new GameObject("Viewpoint").transform.parent = other.transform;
+        other.AddComponent<NetworkIdentity>();
+        PlayerMovement second = other.AddComponent<PlayerMovement>();
+        NetworkServer.Spawn(other, new NetworkConnection(1));
+        Assert.Equal(2, second.playerNumber);
     }
 
     [Fact]

@@ -306,12 +306,16 @@ using Mirror;
             grounded=true;
         }
 
-        //only player compatible function!! sets player number, gravity dir, view and other relevant attributes
+        //server only: sets player number from this player's connection, synced to the clients
+        public override void OnStartServer()
+        {
+            this.playerNumber= Convert.ToInt32(GetComponent<NetworkIdentity>().connectionToClient.connectionId)+1;
+        }
+
+        //only player compatible function!! checks player number, sets gravity dir, view and other relevant attributes
         public override void OnStartLocalPlayer()
         {
             gameObject.name = "LocalPlayer";
-            
-            this.playerNumber= Convert.ToInt32(GetComponent<NetworkIdentity>().connectionToServer.connectionId)+1;
             
             if(playerNumber!=1 && playerNumber!=2)print("weird playerNumber, not 1 or 2 "+ playerNumber);
             if(view==null) view = gameObject.transform.Find("Viewpoint").gameObject;

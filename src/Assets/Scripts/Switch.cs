@@ -53,11 +53,18 @@ public class Switch : Interactable
             if (canUse(playerNumber))
             {
                 print("interacting");
-                SetActive(!active || grabbableActivated);
+                CmdSetActive(!active || grabbableActivated);
             }
 
         }
 
+    }
+
+    //the server changes the synced flag, so every player sees it
+    [Command(requiresAuthority = false)]
+    public void CmdSetActive(bool isActive)
+    {
+        SetActive(isActive);
     }
 
     private void OnTriggerEnter(Collider col)
