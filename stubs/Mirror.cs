@@ -36,7 +36,6 @@ namespace Mirror
     {
         public bool isServer => true;
         public bool isLocalPlayer => GetComponent<NetworkIdentity>()?.isLocalPlayer == true;
-        public NetworkConnection connectionToClient => GetComponent<NetworkIdentity>().connectionToClient;
         public virtual void OnStartServer() { }
         public virtual void OnStartClient() { }
         public virtual void OnStartLocalPlayer() { }
