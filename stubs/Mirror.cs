@@ -28,7 +28,6 @@ namespace Mirror
     public class NetworkIdentity : Component
     {
         public NetworkConnection connectionToClient; // on the server: the connection of the client that owns it
-        public NetworkConnection connectionToServer; // on the client: its one connection, whose id is always 0
         public bool isLocalPlayer;
     }
 
@@ -58,7 +57,6 @@ namespace Mirror
             foreach (NetworkBehaviour b in behaviours) b.OnStartServer();
             foreach (NetworkBehaviour b in behaviours) b.OnStartClient();
             if (connection == null) return;
-            identity.connectionToServer = new NetworkConnection(0);
             identity.isLocalPlayer = true;
             foreach (NetworkBehaviour b in behaviours) b.OnStartLocalPlayer();
         }
