@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System;
 using Mirror;
 
 /*
@@ -106,11 +105,11 @@ using Mirror;
             Text text = ReticuleText.GetComponent<Text>();
             if(!on) 
             {
-                sprite.color = new Color32( (byte) 165, (byte) 165, (byte) 165, (byte) 175 );
+                sprite.color = new Color32( 165, 165, 165, 175 );
                 text.text = "";
                 return;
             }
-            sprite.color = new Color32( (byte) 185, (byte) 25, (byte) 25, (byte) 225);
+            sprite.color = new Color32( 185, 25, 25, 225);
             text.text="Press [Space] To Interact";
         }
 
@@ -127,7 +126,6 @@ using Mirror;
         //returns the gameobject that the player's view is looking at
         GameObject getRaycastInteractable()
         {
-            Vector3 forward = transform.TransformDirection(Vector3.forward);
             RaycastHit hit;
             if(Physics.Raycast(view.transform.position, view.transform.forward, out hit, interactionDistance) && hit.collider!=null && hit.collider.gameObject.layer==3)
             {
@@ -309,7 +307,7 @@ using Mirror;
         //server only: sets player number from this player's connection, synced to the clients
         public override void OnStartServer()
         {
-            this.playerNumber= Convert.ToInt32(GetComponent<NetworkIdentity>().connectionToClient.connectionId)+1;
+            this.playerNumber= GetComponent<NetworkIdentity>().connectionToClient.connectionId+1;
         }
 
         //only player compatible function!! checks player number, sets gravity dir, view and other relevant attributes
