@@ -9,7 +9,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The jobs of the game (shared/JOBS.md) played through its scripts, in the level that the example's host builds
+// What the game offers, played through its scripts in the level that the example's host builds
 public class GameTests
 {
     readonly StringWriter output = new();
@@ -318,7 +318,7 @@ public class GameTests
         Assert.Equal(checkpoint.transform.position, player.currentRespawnPoint);
     }
 
-    // the rules that the jobs rest on
+    // the rules that these rest on
 
     [Fact]
     public void WhatNamesAnotherPlayerNeitherServesNorHurtsThisOne()
