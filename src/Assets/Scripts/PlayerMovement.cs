@@ -265,15 +265,15 @@ using Mirror;
 
         void Look()
         {
-            float difference = gravityDir();
+            float gravityDirection = gravityDir();
 
             if(Input.GetKey(KeyCode.LeftArrow))
             {
-                transform.rotation *= Quaternion.Euler(0, difference*rotationSpeed*Time.deltaTime, 0);
+                transform.rotation *= Quaternion.Euler(0, gravityDirection*rotationSpeed*Time.deltaTime, 0);
             }
             else if(Input.GetKey(KeyCode.RightArrow))
             {
-                transform.rotation*= Quaternion.Euler(0, -difference*rotationSpeed*Time.deltaTime, 0);
+                transform.rotation*= Quaternion.Euler(0, -gravityDirection*rotationSpeed*Time.deltaTime, 0);
             }
             Transform target = view.transform;
             Vector3 tar = target.position;
